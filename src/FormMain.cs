@@ -407,11 +407,9 @@ namespace AMT
 			Refresh();
 			try 
 			{
-				AM.AMTPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase.ToString()) + "\\";
-				// CodeBase is a URI, so the result can start with file:\. That prefix is removed
-				// to leave a plain folder ending in a backslash.
-				if (AM.AMTPath.StartsWith("file:\\"))
-					AM.AMTPath = AM.AMTPath.Remove(0,"file:\\".Length);
+				// Location is a plain path, so the folder needs no prefix stripped. The separator is
+				// the system's own, since new Bitmap gets paths built on it unmapped.
+				AM.AMTPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + Path.DirectorySeparatorChar;
 			}
 			catch (Exception exc)
 			{

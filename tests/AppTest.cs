@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Xunit;
+
+namespace AMT.Tests
+{
+	/// <summary>
+	/// Each test starts from the navigation app stand-in's fresh keys and folders, no data files
+	/// beside the program, and FormMain shown as Main shows it.
+	/// </summary>
+	public class AppTest : IDisposable
+	{
+		protected static readonly string AmtPath = Path.GetDirectoryName(typeof(FormMain).Assembly.Location) + "/";
+		protected FormMain main;
+		protected List<string> messages = new List<string>();
+
+		public AppTest()
+		{
+			foreach (string version in new string[] { "AeroMapV2", "AeroMapVR3" })
+				Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree("Software\\" + version, false);
+			string nav = Environment.GetEnvironmentVariable("HOME") + "/navapp";
+			if (Directory.Exists(nav))
+				Directory.Delete(nav, true);
+			NavApp.Main();
+			File.Delete(AmtPath + "AMTweaker.xml");
+			File.Delete(AmtPath + "AMTweaker.ini");
+			if (Directory.Exists(AmtPath + "sounds"))
+				Directory.Delete(AmtPath + "sounds", true);
+			AM.MF = main = new FormMain();
+			main.Show();
+		}
+
+		public void Dispose()
+		{
+			main.Dispose();
+		}
+
+		/// <summary>The chosen version's key, for seeding and reading values.</summary>
+		protected static RegistryKey Key()
+		{
+			return Microsoft.Win32.Registry.CurrentUser.OpenSubKey(AM.AMRegPath, true);
+		}
+
+		protected static T Get<T>(object o, string field)
+		{
+			return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
+		}
+
+		/// <summary>Raises a protected On... event method, as the control does on real input.</summary>
+		protected static void Raise(object control, string method, EventArgs e)
+		{
+			control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });
+		}
+
+		protected static void Click(Menu menu, string text)
+		{
+			Item(menu, text).PerformClick();
+		}
+
+		protected static MenuItem Item(Menu menu, string text)
+		{
+			foreach (MenuItem item in menu.MenuItems)
+			{
+				MenuItem found = item.Text == text ? item : Item(item, text);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+
+		/// <summary>A tap on the main window's picture inside the named button's bounds.</summary>
+		protected void Tap(string button)
+		{
+			Rectangle r = Get<Button>(main, button).Bounds;
+			Raise(Get<PictureBox>(main, "pictureBox1"), "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0));
+		}
+
+		/// <summary>
+		/// Runs open, which may show dialogs, and runs each step on the topmost dialog in turn.
+		/// Message boxes are closed as they come and their texts kept in messages; a dialog left
+		/// open when the steps are done is closed.
+		/// </summary>
+		protected void Drive(Action open, params Action<Form>[] steps)
+		{
+			Queue<Action<Form>> queue = new Queue<Action<Form>>(steps);
+			Exception error = null;
+			bool busy = false;
+			int ticks = 0;
+			Timer timer = new Timer();
+			timer.Interval = 20;
+			timer.Tick += delegate
+			{
+				Form top = Application.OpenForms[Application.OpenForms.Count - 1];
+				if (top.GetType().Name == "MessageBoxForm")
+				{
+					messages.Add(Get<string>(top, "msgbox_text"));
+					top.Close();
+				}
+				else if (!busy && top != main)
+				{
+					if (queue.Count == 0 || error != null || ++ticks > 500)
+					{
+						top.Close();
+						return;
+					}
+					busy = true;
+					try
+					{
+						queue.Dequeue()(top);
+					}
+					catch (Exception e)
+					{
+						error = e;
+					}
+					busy = false;
+				}
+			};
+			timer.Start();
+			try
+			{
+				open();
+			}
+			finally
+			{
+				timer.Dispose();
+			}
+			if (error != null)
+				throw new TargetInvocationException(error);
+			Assert.Equal(0, queue.Count);
+		}
+	}
+}
