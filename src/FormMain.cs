@@ -127,6 +127,7 @@ namespace AMT
 			// pictureBox1
 			// 
 			this.pictureBox1.Image = ((System.Drawing.Image)(resources.GetObject("pictureBox1.Image")));
+			this.pictureBox1.ContextMenu = this.contextMenu1;
 			this.pictureBox1.Size = new System.Drawing.Size(240, 324);
 			this.pictureBox1.MouseUp += new System.Windows.Forms.MouseEventHandler(this.pictureBox1_MouseUp);
 			// 
@@ -154,6 +155,7 @@ namespace AMT
 			// menuItem1
 			// 
 			this.menuItem1.Text = "Előzménylisták törlése";
+			this.menuItem1.Click += new System.EventHandler(this.menuItem1_Click);
 			// 
 			// menuItem2
 			// 
@@ -275,6 +277,7 @@ namespace AMT
 
 		private void button2b_Click(object sender, System.EventArgs e)
 		{
+			button2a_Click(sender, e);
 		}
 
 		private void button3_Click(object sender, System.EventArgs e)

@@ -40,7 +40,10 @@ namespace AMT.Tests
 			main.Dispose();
 		}
 
-		/// <summary>The chosen version's key, for seeding and reading values.</summary>
+		/// <summary>
+		/// The chosen version's key, for seeding and reading values. Opened anew after each
+		/// program action: under Mono, closing one handle on a key closes the others.
+		/// </summary>
 		protected static RegistryKey Key()
 		{
 			return Microsoft.Win32.Registry.CurrentUser.OpenSubKey(AM.AMRegPath, true);
@@ -131,7 +134,7 @@ namespace AMT.Tests
 			}
 			if (error != null)
 				throw new TargetInvocationException(error);
-			Assert.Equal(0, queue.Count);
+			Assert.Empty(queue);
 		}
 	}
 }
