@@ -762,7 +762,7 @@ namespace AMT
 			}
 			hScrollBar1.Value = 0;
 			vScrollBar1.Value = 0;
-			pictureBox1.Left = comboBox1.Left;
+			pictureBox1.Left = textBox1.Left;
 			pictureBox1.Width = (int)w;
 			pictureBox1.Height = (int)h;
 			pictureBox1.SizeMode = PictureBoxSizeMode.StretchImage;

@@ -54,6 +54,13 @@ namespace AMT.Tests
 			return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
 		}
 
+		protected static object[] All(System.Collections.IList list)
+		{
+			object[] items = new object[list.Count];
+			list.CopyTo(items, 0);
+			return items;
+		}
+
 		/// <summary>Raises a protected On... event method, as the control does on real input.</summary>
 		protected static void Raise(object control, string method, EventArgs e)
 		{
@@ -86,17 +93,17 @@ namespace AMT.Tests
 		/// <summary>
 		/// Runs open, which may show dialogs, and runs each step on the topmost dialog in turn.
 		/// Message boxes are closed as they come and their texts kept in messages; a dialog left
-		/// open when the steps are done is closed.
+		/// open when the steps are done is closed. Two timers, since Mono fires no timer again
+		/// while its own Tick runs.
 		/// </summary>
 		protected void Drive(Action open, params Action<Form>[] steps)
 		{
 			Queue<Action<Form>> queue = new Queue<Action<Form>>(steps);
 			Exception error = null;
-			bool busy = false;
 			int ticks = 0;
-			Timer timer = new Timer();
-			timer.Interval = 20;
-			timer.Tick += delegate
+			Timer closer = new Timer();
+			closer.Interval = 20;
+			closer.Tick += delegate
 			{
 				Form top = Application.OpenForms[Application.OpenForms.Count - 1];
 				if (top.GetType().Name == "MessageBoxForm")
@@ -104,14 +111,18 @@ namespace AMT.Tests
 					messages.Add(Get<string>(top, "msgbox_text"));
 					top.Close();
 				}
-				else if (!busy && top != main)
+			};
+			Timer stepper = new Timer();
+			stepper.Interval = 50;
+			stepper.Tick += delegate
+			{
+				Form top = Application.OpenForms[Application.OpenForms.Count - 1];
+				if (top == main || top.GetType().Name == "MessageBoxForm")
+					return;
+				if (queue.Count == 0 || error != null || ++ticks > 200)
+					top.Close();
+				else
 				{
-					if (queue.Count == 0 || error != null || ++ticks > 500)
-					{
-						top.Close();
-						return;
-					}
-					busy = true;
 					try
 					{
 						queue.Dequeue()(top);
@@ -120,17 +131,18 @@ namespace AMT.Tests
 					{
 						error = e;
 					}
-					busy = false;
 				}
 			};
-			timer.Start();
+			closer.Start();
+			stepper.Start();
 			try
 			{
 				open();
 			}
 			finally
 			{
-				timer.Dispose();
+				closer.Dispose();
+				stepper.Dispose();
 			}
 			if (error != null)
 				throw new TargetInvocationException(error);
