@@ -54,6 +54,12 @@ namespace AMT.Tests
 			return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
 		}
 
+		protected static string[] Sorted(string[] names)
+		{
+			Array.Sort(names);
+			return names;
+		}
+
 		protected static object[] All(System.Collections.IList list)
 		{
 			object[] items = new object[list.Count];

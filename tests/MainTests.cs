@@ -68,11 +68,5 @@ namespace AMT.Tests
 			Tap("buttonExit");
 			Assert.True(main.IsDisposed);
 		}
-
-		protected static string[] Sorted(string[] names)
-		{
-			Array.Sort(names);
-			return names;
-		}
 	}
 }
