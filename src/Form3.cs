@@ -253,6 +253,7 @@ namespace AMT
 			this.toolBar1.Buttons.Add( this.toolBarButton7 );
 			this.toolBar1.Buttons.Add( this.toolBarButtonApply );
 			this.toolBar1.Buttons.Add( this.toolBarButtonExit );
+			this.toolBar1.Dock = System.Windows.Forms.DockStyle.Bottom;
 			this.toolBar1.ImageList = this.imageList1;
 			this.toolBar1.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler( this.toolBar1_ButtonClick );
 			//
@@ -352,7 +353,7 @@ namespace AMT
 			//
 			// Form3
 			//
-			this.ClientSize = new System.Drawing.Size( 240, 268 );
+			this.ClientSize = new System.Drawing.Size( 240, 268 + this.toolBar1.Height );
 			this.Controls.Add( this.listView1 );
 			this.Controls.Add( this.label1 );
 			this.Controls.Add( this.textBox1 );
@@ -459,7 +460,12 @@ namespace AMT
 				{
 					int i=listView1.FocusedItem.Index;
 					
-					if(null==sender) i=0;
+					// Checked items play from the top, so the focus moves there first.
+					if(null==sender)
+					{
+						i=0;
+						listView1.Items[i].Focused=true;
+					}
 
 					while((i<listView1.Items.Count) && (1==demoPlay))
 					{
