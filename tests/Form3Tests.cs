@@ -66,8 +66,11 @@ namespace AMT.Tests
 			GC.WaitForPendingFinalizers();
 			string played = "";
 			foreach (byte b in File.ReadAllBytes(Raw))
-				if (played.IndexOf((char)('a' - 1 + b / 0x11)) < 0)
-					played += (char)('a' - 1 + b / 0x11);
+			{
+				char letter = (char)('a' - 1 + b / 0x11);
+				if (played.IndexOf(letter) < 0)
+					played += letter;
+			}
 			File.Delete(Raw);
 			char[] letters = played.ToCharArray();
 			Array.Sort(letters);

@@ -11,8 +11,7 @@ namespace AMT.Tests
 		public void StartReadsTheChosenVersionsHomeAndItsOwnFolder()
 		{
 			Assert.Equal("Software\\AeroMapV2", AM.AMRegPath);
-			string v2 = AM.AMPath;
-			Assert.EndsWith("/navapp/AeroMapV2/", v2);
+			Assert.EndsWith("/navapp/AeroMapV2/", AM.AMPath);
 			Assert.Equal(AmtPath, AM.AMTPath);
 
 			ComboBox version = Get<ComboBox>(main, "comboBox1");
