@@ -6,7 +6,7 @@ cd "$(dirname "$0")/.."
 packages=${NUGET_PACKAGES:-$HOME/.nuget/packages}
 dotnet build tests/Tests.csproj -c Release -v q -nologo
 if [ -z "${DISPLAY:-}" ]; then
-	Xvfb :97 -screen 0 800x600x24 >/dev/null 2>&1 &
+	Xvfb :97 -noreset -screen 0 800x600x24 >/dev/null 2>&1 &
 	# The next run's display must not meet this one still shutting down.
 	trap "kill $! 2>/dev/null; wait $! 2>/dev/null || true" EXIT
 	export DISPLAY=:97
