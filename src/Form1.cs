@@ -338,6 +338,9 @@ namespace AMT
 
 		private void menuItemApply_Click(object sender, System.EventArgs e)
 		{
+			// With no profile loaded there is nothing to apply.
+			if (comboBox1.SelectedItem == null)
+				return;
 			string prof = comboBox1.SelectedItem.ToString();
 			Cursor.Current = Cursors.WaitCursor;
 			int iKey = Registry.OpenKey(Registry.RootKey.HKEY_CURRENT_USER, AM.AMRegPath);
@@ -476,6 +479,10 @@ namespace AMT
 						if (sMes.Height < bmp.Height)
 							stY = (bmp.Height - sMes.Height) / 2;
 						g.DrawString(ms, drawFontPilot, blueBrush, stX, stY);
+						blackBrush.Dispose();
+						blueBrush.Dispose();
+						redPen.Dispose();
+						drawFontPilot.Dispose();
 						img = bmp;
 					}
 					if (img.Height < pictureBox1.Height)
@@ -527,6 +534,9 @@ namespace AMT
 				return;
 			if (img == null) 
 				return;
+			// The last drawing's Graphics goes before the bitmap it drew on.
+			if (g != null)
+				g.Dispose();
 			if (pictureBox1.Image != null)
 				pictureBox1.Image.Dispose();
 			// The canvas is at least the box size so a small image shifted by a negative scroll
@@ -689,7 +699,7 @@ namespace AMT
 			inMM = true;
 			// Zero in both coordinates means no drag is active, since MouseUp resets them to 0. A
 			// press exactly at (0,0) therefore starts no drag.
-			if (prevX != 0 && prevY != 0)
+			if (prevX != 0 || prevY != 0)
 			{
 				// Dragging right lowers the value so the image follows the pen. The result is
 				// clamped because ScrollBar.Value throws outside Minimum..Maximum.
@@ -739,6 +749,9 @@ namespace AMT
 
 		private void menuItemStretchImg_Click(object sender, System.EventArgs e)
 		{
+			// With no profile loaded there is no image to fit.
+			if (img == null)
+				return;
 			float w = textBox1.Width;
 			float h = picHight;
 			// Only an image larger than the area is scaled down, keeping aspect ratio by the

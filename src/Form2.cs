@@ -265,10 +265,10 @@ namespace AMT
 					{
 
 						uzenet=st[i].Trim();			
-						if (uzenet.Length!=0)
+						if (uzenet.Length!=0 && n<30)
 						{
 							// Registry names use two digits (SI00, SI07, SI12); only 00 to 29 are
-							// read back or deleted elsewhere.
+							// read back or deleted elsewhere, so lines past the thirtieth are not written.
 							tmp=historyName+ (n<10 ?"0"+n.ToString():n.ToString());										
 							Registry.SetValue(Hkey, tmp, uzenet);
 							n++;
@@ -400,7 +400,9 @@ namespace AMT
 			int n=0;  //azért hogy ne legyen lyuk a sorban, a textboxból csak az "igazi" értékek mennek
 			foreach (string s in st2)			
 			{			
-				if (s.Trim().Length!=0)										 						
+				// Only 0 to 29 are removed above and loaded back, so lines past the thirtieth
+				// are not written.
+				if (s.Trim().Length!=0 && n<30)										 						
 					hashlist.Add(historyName+n++.ToString(),s);
 			}	
 

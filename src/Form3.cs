@@ -458,7 +458,7 @@ namespace AMT
 		
 				try
 				{
-					int i=listView1.FocusedItem.Index;
+					int i=(null==sender) ? 0 : listView1.FocusedItem.Index;
 					
 					// Checked items play from the top, so the focus moves there first.
 					if(null==sender)
@@ -482,8 +482,8 @@ namespace AMT
 						Application.DoEvents();
 
 						// Re-checked after DoEvents so a stop request does not advance the
-						// selection.
-						if(1==demoPlay)
+						// selection, and the last item stays selected.
+						if((1==demoPlay) && (i+1<listView1.Items.Count))
 						{
 							listView1.Items[i].Selected=false;
 							listView1.Items[i].Focused=false;
@@ -492,6 +492,8 @@ namespace AMT
 							listView1.Items[i].Focused=true;
 							listView1.EnsureVisible(i);
 						}
+						else
+							break;
 					}
 				}
 				catch(Exception){}
@@ -577,16 +579,20 @@ namespace AMT
 
 		private void menuItemCopyAll_Click(object sender, System.EventArgs e)
 		{
-			// One handler serves both options as a radio pair: the clicked item becomes checked
-			// and the other is cleared.
-			menuItemCopyAll.Checked=(sender==menuItemCopyAll);
+			// One handler serves both options of both menus as a radio pair: the clicked option
+			// becomes checked and the other is cleared, in each menu.
+			menuItemCopyAll.Checked=(sender==menuItemCopyAll) || (sender==menuItemCopyAll2);
 			menuItemCopySel.Checked=!menuItemCopyAll.Checked;
+			menuItemCopyAll2.Checked=menuItemCopyAll.Checked;
+			menuItemCopySel2.Checked=menuItemCopySel.Checked;
 		}
 
 		private void menuItemOW_Click(object sender, System.EventArgs e)
 		{
-			menuItemOW.Checked=(sender==menuItemOW);
+			menuItemOW.Checked=(sender==menuItemOW) || (sender==menuItemOW2);
 			menuItemDelAll.Checked=!menuItemOW.Checked;
+			menuItemOW2.Checked=menuItemOW.Checked;
+			menuItemDelAll2.Checked=menuItemDelAll.Checked;
 		}
 
 		private void toolBar1_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)

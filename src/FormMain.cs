@@ -243,13 +243,16 @@ namespace AMT
 			{
 				try 
 				{
-					// Exceptions from the editor are swallowed, in which case Dispose is skipped.
+					// An exception from the editor is shown, in which case Dispose is skipped.
 					// The main form is shown again either way.
 					frm1.ShowDialog();
 					frm1.Dispose();
 				}
-				catch (Exception)
+				catch (Exception exc)
 				{
+					MessageBox.Show(
+						"Hiba!\n<"+exc.Message+">",
+						"AMTweaker");
 				}
 				Visible = true;
 			}
@@ -267,8 +270,11 @@ namespace AMT
 					frm2.ShowDialog();
 					frm2.Dispose();
 				}
-				catch (Exception)
+				catch (Exception exc)
 				{
+					MessageBox.Show(
+						"Hiba!\n<"+exc.Message+">",
+						"AMTweaker");
 				}
 				Visible = true;
 			}
@@ -291,8 +297,11 @@ namespace AMT
 					frm3.ShowDialog();
 					frm3.Dispose();
 				}
-				catch (Exception)
+				catch (Exception exc)
 				{
+					MessageBox.Show(
+						"Hiba!\n<"+exc.Message+">",
+						"AMTweaker");
 				}
 				Visible=true;
 			}
@@ -310,8 +319,11 @@ namespace AMT
 					frm4.ShowDialog();
 					frm4.Dispose();
 				}
-				catch (Exception)
+				catch (Exception exc)
 				{
+					MessageBox.Show(
+						"Hiba!\n<"+exc.Message+">",
+						"AMTweaker");
 				}
 				Visible=true;
 			}
@@ -460,8 +472,11 @@ namespace AMT
 					frm5.ShowDialog();
 					frm5.Dispose();
 				}
-				catch (Exception)
+				catch (Exception exc)
 				{
+					MessageBox.Show(
+						"Hiba!\n<"+exc.Message+">",
+						"AMTweaker");
 				}
 				Visible=true;
 			}

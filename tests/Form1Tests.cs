@@ -145,6 +145,20 @@ namespace AMT.Tests
 		}
 
 		[Fact]
+		public void WithNoProfileZoomAndApplyDoNothing()
+		{
+			// No key for the version: no "Backup" is made, so no profile and no preview load.
+			Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(AM.AMRegPath);
+			Open(delegate(Form f)
+			{
+				Raise(Get<Button>(f, "buttonZoom"), "OnClick", EventArgs.Empty);
+				Assert.Equal(PictureBoxSizeMode.Normal, Get<PictureBox>(f, "pictureBox1").SizeMode);
+				Click(f.Menu, "Alkalmaz");
+			});
+			Assert.Empty(messages);
+		}
+
+		[Fact]
 		public void ApplyWritesColoursAndCopiesIcons()
 		{
 			WriteProfiles();

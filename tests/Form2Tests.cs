@@ -88,6 +88,17 @@ namespace AMT.Tests
 				Click(f.Menu, "Beviteli mezők törölése");
 				Click(f.Menu, "Sablon betöltés");
 				Assert.Equal("Szeged\n", Lines(f));
+
+				// Thirty lines are kept, and a second save of thirty-one replaces the first.
+				string many = "";
+				for (int i = 0; i < 31; i++)
+					many += "s" + i + "\r\n";
+				List(f).Text = many;
+				Click(f.Menu, "Mentés sablonként");
+				Click(f.Menu, "Mentés sablonként");
+				string[] lines = File.ReadAllLines(AmtPath + "AMTweaker.ini");
+				Assert.Equal(32, lines.Length);
+				Assert.Contains("ADRC29=s29", lines);
 			});
 		}
 

@@ -157,6 +157,11 @@ namespace AMT.Tests
 				list.Items[1].Focused = true;
 				Press(f, "toolBarButtonPlaySel");
 				Assert.Equal(Sample(list, 0, 2), Played(2));
+				list.Items[1].Focused = true;
+				list.Items[1].Focused = false;
+				Assert.Null(list.FocusedItem);
+				Press(f, "toolBarButtonPlaySel");
+				Assert.Equal(Sample(list, 0, 2), Played(2));
 
 				// The second click waits in the queue until the loop lets it through.
 				list.Items[0].Focused = true;
@@ -226,6 +231,12 @@ namespace AMT.Tests
 			{
 				File.WriteAllText(AM.AMPath + "snd/old.wav", "");
 				File.WriteAllText(AM.AMPath + "snd/a.wav", "");
+				// The main menu's options are the same choices as the toolbar's.
+				MainMenu menu = Get<MainMenu>(f, "mainMenu1");
+				foreach (string option in new string[] { "Csak a kiválasztottat másolja", "Mindent töröl", "Mindent másol", "Csak felülír" })
+					Click(menu, option);
+				Assert.True(Item(menu, "Mindent másol").Checked && Item(menu, "Csak felülír").Checked);
+				Assert.False(Item(menu, "Csak a kiválasztottat másolja").Checked || Item(menu, "Mindent töröl").Checked);
 				Press(f, "toolBarButtonApply");
 			});
 			Assert.Equal(new string[] { "a.wav", "b.wav", "c.wav", "old.wav" }, Snd());
