@@ -462,10 +462,7 @@ namespace AMT
 					
 					// Checked items play from the top, so the focus moves there first.
 					if(null==sender)
-					{
-						i=0;
 						listView1.Items[i].Focused=true;
-					}
 
 					while((i<listView1.Items.Count) && (1==demoPlay))
 					{
