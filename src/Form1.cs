@@ -554,9 +554,9 @@ namespace AMT
 
 		private void menuItemGetReg_Click(object sender, System.EventArgs e)
 		{
-			// neKey records the last step reached and is shown in the error message to locate the
+			// step records the last step reached and is shown in the error message to locate the
 			// failure.
-			int neKey = 1;
+			int step = 1;
 			DataRow newRow = null;
 			int iKey = Registry.OpenKey(Registry.RootKey.HKEY_CURRENT_USER, AM.AMRegPath);
 			// With no registry key opened (0), nothing is saved and no message is shown.
@@ -564,21 +564,21 @@ namespace AMT
 			{
 				try 
 				{
-					neKey = 2;
+					step = 2;
 					DataTable dtProf = ds.Tables["ColorProfiles"];
 					if (dtProf == null)
 					{
-						neKey = 3;
+						step = 3;
 						dtProf = new DataTable("ColorProfiles");
 						dtProf.Columns.Add("Name", System.Type.GetType("System.String"));
 						dtProf.Columns.Add("Comment", System.Type.GetType("System.String"));
 						dtProf.Columns.Add("PreviewIMG", System.Type.GetType("System.String"));
-						neKey = 4;
+						step = 4;
 						ds.Tables.Add(dtProf);
 					}
 					else
 					{
-						neKey = 5;
+						step = 5;
 						// Only one "Backup" profile is kept. An existing row is reused and
 						// overwritten, never duplicated.
 						foreach (DataRow oR in dtProf.Rows)
@@ -587,51 +587,51 @@ namespace AMT
 					}
 					if (newRow == null)
 					{
-						neKey = 6;
+						step = 6;
 						newRow = dtProf.NewRow();
 						dtProf.Rows.Add(newRow);
 					}
-					neKey = 7;
+					step = 7;
 					newRow["Name"] = "Backup";
 					newRow["Comment"] = "Backup - " + System.DateTime.Now.ToString();
 					newRow["PreviewIMG"] = "";
-					neKey = 8;
+					step = 8;
 					dtProf = ds.Tables["Backup"];
 					if (dtProf == null)
 					{
-						neKey = 9;
+						step = 9;
 						dtProf = new DataTable("Backup");
 						dtProf.Columns.Add("Key", System.Type.GetType("System.String"));
 						dtProf.Columns.Add("Value", System.Type.GetType("System.String"));
-						neKey = 10;
+						step = 10;
 						ds.Tables.Add(dtProf);
 					}
-					neKey = 11;
+					step = 11;
 					// The Backup table is emptied first so rows from an earlier backup do not mix
 					// with the current registry values.
 					dtProf.Clear();
-					neKey = 12;
+					step = 12;
 					foreach (string s in cfgCols)
 					{
-						neKey = 13;
+						step = 13;
 						DataRow newRow2 = dtProf.NewRow();
 						string v = Registry.QueryValueString(iKey, s);
 						newRow2["Key"] = s;
 						newRow2["Value"] = v;
-						neKey = 14;
+						step = 14;
 						dtProf.Rows.Add(newRow2);
 					}
-					neKey = 14;
+					step = 14;
           // The whole DataSet is written, so all other profiles are saved back along with the
           // backup.
           ds.WriteXml(AMTXml );
 					MessageBox.Show("\"Backup\" kész!", "AMTweaker");
-					neKey = 15;
+					step = 15;
 					menuItemReload_Click(sender, e);
 				}
 				catch (Exception ex) 
 				{
-					MessageBox.Show("Hiba!\n" + neKey.ToString() + "\n<" + ex.Message + ">", "AMTweaker");
+					MessageBox.Show("Hiba!\n" + step.ToString() + "\n<" + ex.Message + ">", "AMTweaker");
 				}
 			}
 			if (iKey != 0) 
