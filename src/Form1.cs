@@ -459,17 +459,16 @@ namespace AMT
 					{
 						Bitmap bmp = new Bitmap(Width, picHight);
 						g = Graphics.FromImage(bmp);
-						SolidBrush blackBrush = new SolidBrush( Color.White );
+						SolidBrush whiteBrush = new SolidBrush( Color.White );
 						SolidBrush blueBrush = new SolidBrush( Color.Blue );
 						Pen redPen = new Pen( Color.Red );
-						g.FillRectangle( blackBrush, 0, 0, bmp.Width, bmp.Height );
+						g.FillRectangle( whiteBrush, 0, 0, bmp.Width, bmp.Height );
 						g.DrawRectangle( redPen, 0, 0, bmp.Width-1, bmp.Height-1 );
 						g.DrawLine(redPen, 0, 0, bmp.Width-1, bmp.Height-1);
 						g.DrawLine(redPen, bmp.Width-1, 0, 0, bmp.Height-1);
 						int sz = 12;
-						Font drawFontPilot = new Font(FontFamily.GenericSansSerif, sz, FontStyle.Italic);
-						SizeF sMes = new SizeF();
-						sMes = g.MeasureString(ms, drawFontPilot);
+						Font drawFont = new Font(FontFamily.GenericSansSerif, sz, FontStyle.Italic);
+						SizeF sMes = g.MeasureString(ms, drawFont);
 						float stX = 0;
 						float stY = 0;
 						// Text wider or taller than the bitmap starts at 0 instead of a negative
@@ -478,11 +477,11 @@ namespace AMT
 							stX = (bmp.Width - sMes.Width) / 2;
 						if (sMes.Height < bmp.Height)
 							stY = (bmp.Height - sMes.Height) / 2;
-						g.DrawString(ms, drawFontPilot, blueBrush, stX, stY);
-						blackBrush.Dispose();
+						g.DrawString(ms, drawFont, blueBrush, stX, stY);
+						whiteBrush.Dispose();
 						blueBrush.Dispose();
 						redPen.Dispose();
-						drawFontPilot.Dispose();
+						drawFont.Dispose();
 						img = bmp;
 					}
 					if (img.Height < pictureBox1.Height)
