@@ -395,8 +395,7 @@ namespace AMT
 
 			
 			//utána berakom a textboxból az új elemeket
-			string[] st2=null;
-			st2=(this.textBox1.Text+"\r\n").Replace("\r","").Split('\n');
+			string[] st2=(this.textBox1.Text+"\r\n").Replace("\r","").Split('\n');
 			int n=0;  //azért hogy ne legyen lyuk a sorban, a textboxból csak az "igazi" értékek mennek
 			foreach (string s in st2)			
 			{			
