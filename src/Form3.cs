@@ -384,8 +384,8 @@ namespace AMT
 			{
 				// Strips the folder prefix plus its separator, e.g. soundsPath "\A\sounds" and
 				// "\A\sounds\Beep" give "Beep".
-				string[] deck=Directory.GetDirectories(soundsPath,"*");
-				foreach(string s in deck)
+				string[] dirs=Directory.GetDirectories(soundsPath,"*");
+				foreach(string s in dirs)
 					comboBox1.Items.Add(s.Remove(0,soundsPath.Length+1));
 
 				// Raises SelectedValueChanged, which fills the list. It throws when no profile
@@ -407,11 +407,11 @@ namespace AMT
 			{
 				// File names are shown without the folder path. Play and Apply rebuild the full
 				// path from the profile name and this text.
-				string main=soundsPath+"\\"+comboBox1.SelectedItem.ToString();
-				string[] deck=Directory.GetFiles(main,"*.wav");
-				foreach(string s in deck)
+				string profilePath=soundsPath+"\\"+comboBox1.SelectedItem.ToString();
+				string[] files=Directory.GetFiles(profilePath,"*.wav");
+				foreach(string s in files)
 				{
-					listView1.Items.Add(new ListViewItem(s.Remove(0,main.Length+1)));
+					listView1.Items.Add(new ListViewItem(s.Remove(0,profilePath.Length+1)));
 				}
 
 				if(0<listView1.Items.Count)
@@ -423,10 +423,10 @@ namespace AMT
 
 				// Only the first .txt found is shown as the description. If the profile has none,
 				// the previous profile's text stays visible.
-				deck=Directory.GetFiles(main,"*.txt");
-				if((0!=deck.Length) && File.Exists(deck[0]))
+				files=Directory.GetFiles(profilePath,"*.txt");
+				if((0!=files.Length) && File.Exists(files[0]))
 				{
-					StreamReader sr=File.OpenText(deck[0]);
+					StreamReader sr=File.OpenText(files[0]);
 					textBox1.Text=sr.ReadToEnd();
 					sr.Close();
 				}
@@ -525,8 +525,8 @@ namespace AMT
 				if(menuItemDelAll.Checked)
 				{
 					cel=AM.AMPath+"snd";
-					string[] deck=Directory.GetFiles(cel,"*.wav");
-					foreach(string s in deck)
+					string[] files=Directory.GetFiles(cel,"*.wav");
+					foreach(string s in files)
 						File.Delete(s);
 				}
 
